@@ -86,7 +86,7 @@ namespace UnityEngine
 		// Lerps the short way round the circle.
 		public static float LerpAngle(float from, float to, float t)
 		{
-			return from + (((to - from) % 360 + 540) % 360 - 180) * Clamp(t, 0, 1);
+			return Lerp(from, from + ((to - from) % 360 + 540) % 360 - 180, t);
 		}
 	}
 
