@@ -219,20 +219,20 @@ public class Car4WheelScript : MonoBehaviour
 			down = false;
 			left = false;
 			right = false;
+			bool soundTouched = false, sfxTouched = false, controlsTouched = false;
 			foreach (Touch touch in Input.touches) 
 			{
 				if (GUITextureSoundButton.HitTest(touch.position)) 
 				{
 					// The StillPressed flag makes a held finger toggle the setting only once. The
-					// flag is cleared when the touch leaves the button or no touches remain.
+					// flag is cleared after the loop when no touch is on the button.
+					soundTouched = true;
 					if (!GUITextureSoundButtonStillPressed)
 					{
 						GUITextureSoundButtonStillPressed = true;
 						ChangeGUITextureSoundButton();
 					}
 				}
-				else 
-					GUITextureSoundButtonStillPressed = false;
 
 				if (GUITextureBackButton.HitTest(touch.position))
 				{
@@ -243,26 +243,24 @@ public class Car4WheelScript : MonoBehaviour
 				
 				if (GUITextureSFXButton.HitTest(touch.position)) 
 				{
+					sfxTouched = true;
 					if (!GUITextureSFXButtonStillPressed)
 					{
 						GUITextureSFXButtonStillPressed = true;
 						StartCoroutine(ChangeGUITextureSFXButton());
 					}
 				}
-				else 
-					GUITextureSFXButtonStillPressed = false;	
 				
 				
 				if (GUITextureControlsButton.HitTest(touch.position)) 
 				{
+					controlsTouched = true;
 					if (!GUITextureControlsButtonStillPressed)
 					{
 						GUITextureControlsButtonStillPressed = true;
 						StartCoroutine(ChangeGUITextureControlsButton());
 					}
 				}
-				else 
-					GUITextureControlsButtonStillPressed = false;
 				
 										
 				// Each flag is OR-ed across all touches, so a finger on any drive button sets it
@@ -284,6 +282,9 @@ public class Car4WheelScript : MonoBehaviour
 				GUITextureSFXButtonStillPressed = false;	
 				GUITextureControlsButtonStillPressed = false;
 			}		
+			if (!soundTouched) GUITextureSoundButtonStillPressed = false;
+			if (!sfxTouched) GUITextureSFXButtonStillPressed = false;
+			if (!controlsTouched) GUITextureControlsButtonStillPressed = false;
 		}		
 	}
 
@@ -298,9 +299,11 @@ public class Car4WheelScript : MonoBehaviour
 				// Pitch rises with the average front-wheel rpm and is clamped to 1..2. For
 				// example, an average of 150 rpm gives 1.5, and 300 rpm or more gives 2.
 				float dubbingPitch = Mathf.Clamp(1 + (FrontLeftWheel.rpm + FrontRightWheel.rpm) /2 /300, 1.0f, 2.0f);
-				EngineAudioSource.pitch = dubbingPitch;
-				if (!up)
+				// Without gas on the touch controls the engine idles at pitch 1. Keyboard play
+				// never sets up, so it keeps the rpm pitch.
+				if (Android && !up)
 					dubbingPitch = 1f;
+				EngineAudioSource.pitch = dubbingPitch;
 				if (!EngineAudioSource.isPlaying)
 					EngineAudioSource.Play();
 			}
@@ -519,6 +522,9 @@ public class Car4WheelScript : MonoBehaviour
 
 		}
 		
+		// Past the finish line the slowdown torques replace whatever the controls set above.
+		if (FinishlineCrossed)
+			SlowDownTransporter();
     }	
 	
 	

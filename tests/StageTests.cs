@@ -188,6 +188,10 @@ public class StageTests
 		Hold(stage, stage.Car.GUITextureSoundButton);
 		Assert.Equal(1, PlayerPrefs.GetInt("SoundOn", 0));
 		Assert.True(music.isPlaying);
+		// A second finger elsewhere doesn't make the held one toggle again.
+		Hold(stage);
+		Hold(stage, stage.Car.gasButton, stage.Car.GUITextureSoundButton);
+		Assert.Equal(0, PlayerPrefs.GetInt("SoundOn", 1));
 	}
 
 	[Fact]
@@ -200,6 +204,9 @@ public class StageTests
 		Assert.Equal(0, PlayerPrefs.GetInt("EngineSounds", 1));
 		Assert.Same(stage.Car.SFXOffTexture, stage.Car.GUITextureSFXButton.texture);
 		Assert.False(stage.Car.EngineAudioSource.isPlaying);
+		Hold(stage);
+		Hold(stage, stage.Car.gasButton, stage.Car.GUITextureSFXButton);
+		Assert.Equal(1, PlayerPrefs.GetInt("EngineSounds", 0));
 	}
 
 	[Fact]
@@ -216,6 +223,8 @@ public class StageTests
 		Assert.Equal(0f, stage.Car.FrontLeftWheel.motorTorque);
 		Hold(stage, stage.Car.gasButton);
 		Assert.Equal(stage.Car.EngineTorque / 4, stage.Car.FrontLeftWheel.motorTorque);
+		Hold(stage, stage.Car.gasButton, stage.Car.GUITextureControlsButton);
+		Assert.Equal(1, PlayerPrefs.GetInt("ControlsPosition", 0));
 
 		Hold(stage, stage.Car.GUITextureBackButton);
 		Assert.Equal("SelectStage", Application.loadedLevelName);
