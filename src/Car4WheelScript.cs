@@ -811,7 +811,7 @@ public class Car4WheelScript : MonoBehaviour
 		SoundOn = PlayerPrefs.GetInt("SoundOn",1);
 		if (SoundOn != 0)
 		{
-			GUITextureSoundButton.texture = SoundOnTexture as Texture;
+			GUITextureSoundButton.texture = SoundOnTexture;
 			
 			if(Android)
 				if (JukeBoxScript.instance != null) // Will be null if Debug with PC !!
@@ -819,7 +819,7 @@ public class Car4WheelScript : MonoBehaviour
 		}
 		else
 		{
-			GUITextureSoundButton.texture = SoundOffTexture as Texture;
+			GUITextureSoundButton.texture = SoundOffTexture;
 		}
 
 	}
@@ -832,12 +832,12 @@ public class Car4WheelScript : MonoBehaviour
 	{
 		if (PlayerPrefs.GetInt("EngineSounds",1)!=0)
 		{
-			GUITextureSFXButton.texture = SFXOffTexture as Texture;
+			GUITextureSFXButton.texture = SFXOffTexture;
 			PlayerPrefs.SetInt("EngineSounds", 0);
 		}
 		else
 		{
-			GUITextureSFXButton.texture = SFXOnTexture as Texture;
+			GUITextureSFXButton.texture = SFXOnTexture;
 			PlayerPrefs.SetInt("EngineSounds", 1);	
 		}
 		
@@ -851,13 +851,13 @@ public class Car4WheelScript : MonoBehaviour
 		// away.
 		if (PlayerPrefs.GetInt("ControlsPosition",1)!=0)
 		{
-			GUITextureControlsButton.texture = ControlsRightTexture as Texture;
+			GUITextureControlsButton.texture = ControlsRightTexture;
 			PlayerPrefs.SetInt("ControlsPosition", 0);
 			SetControlsPosition();
 		}
 		else
 		{
-			GUITextureControlsButton.texture = ControlsLeftTexture as Texture;
+			GUITextureControlsButton.texture = ControlsLeftTexture;
 			PlayerPrefs.SetInt("ControlsPosition", 1);	
 			SetControlsPosition();
 		}
@@ -873,7 +873,7 @@ public class Car4WheelScript : MonoBehaviour
 		
 		if (PlayerPrefs.GetInt("ControlsPosition",1)!=0)
 		{
-			GUITextureControlsButton.texture = ControlsLeftTexture as Texture;
+			GUITextureControlsButton.texture = ControlsLeftTexture;
 			
 			// GUITexture transform positions are in screen fractions, from 0 to 1 on each axis.
 			// Each axis is set on a fresh copy of the position, so the other axis and z are kept.
@@ -923,7 +923,7 @@ public class Car4WheelScript : MonoBehaviour
 		}
 		else // Right Controls
 		{
-			GUITextureControlsButton.texture = ControlsRightTexture as Texture;
+			GUITextureControlsButton.texture = ControlsRightTexture;
 			
 			// This mirrors the left layout: the pedals go to the right edge and the steering
 			// buttons to the left.
@@ -1029,14 +1029,14 @@ public class Car4WheelScript : MonoBehaviour
 		if (SoundOn == 1)
 		{			
 			JukeBoxScript.instance.Pause();
-			GUITextureSoundButton.texture = SoundOffTexture as Texture;
+			GUITextureSoundButton.texture = SoundOffTexture;
 			PlayerPrefs.SetInt("SoundOn",0);
 			SoundOn = 0;
 		}
 		else
 		{
 			JukeBoxScript.instance.Play();
-			GUITextureSoundButton.texture = SoundOnTexture as Texture;
+			GUITextureSoundButton.texture = SoundOnTexture;
 			PlayerPrefs.SetInt("SoundOn",1);
 			SoundOn = 1;
 		}
