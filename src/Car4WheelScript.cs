@@ -275,13 +275,7 @@ public class Car4WheelScript : MonoBehaviour
 					right = rightButton.HitTest(touch.position);
 			}
 			
-			// Ensure that when no controls being touched, the button can be pressed afterwards.
-			if (Input.touchCount == 0)
-			{
-				GUITextureSoundButtonStillPressed = false;
-				GUITextureSFXButtonStillPressed = false;	
-				GUITextureControlsButtonStillPressed = false;
-			}		
+			// Ensure that when no touch is on a button, the button can be pressed afterwards.
 			if (!soundTouched) GUITextureSoundButtonStillPressed = false;
 			if (!sfxTouched) GUITextureSFXButtonStillPressed = false;
 			if (!controlsTouched) GUITextureControlsButtonStillPressed = false;
